@@ -1539,6 +1539,12 @@ namespace Kotoli
 			{
 				TreeNode currentNode = browserView.Nodes[0];
 				TreeNode child;
+				if( rescan )
+				{	// the memo folder itself is listed anew too
+					this.browserView_AfterExpand(
+						this, new TreeViewEventArgs( currentNode, TreeViewAction.Expand ) );
+					currentNode.Expand();
+				}
 				for( int i=0 ; i < currentNode.Nodes.Count ; i++ )
 				{
 					child = currentNode.Nodes[i];
@@ -1561,6 +1567,7 @@ namespace Kotoli
 								{	// expand link node
 									this.browserView_AfterExpand(
 										this, new TreeViewEventArgs( currentNode, TreeViewAction.Expand ) );
+									currentNode.Expand();
 								}
 							}
 						}

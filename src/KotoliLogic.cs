@@ -140,7 +140,7 @@ namespace Kotoli
 				_form.AlertError( "{0}", ex.Message );
 				return;
 			}
-			ShowNewNode( folderNode, path );
+			_form.SelectedNodePath = path;
 		}
 
 		public void	CreateNewFolder()
@@ -159,7 +159,7 @@ namespace Kotoli
 				_form.AlertError( "{0}", ex.Message );
 				return;
 			}
-			ShowNewNode( folderNode, path );
+			_form.SelectedNodePath = path;
 			_form.BrowserView.SelectedNode.BeginEdit();
 		}
 
@@ -238,16 +238,6 @@ namespace Kotoli
 			if( node != null && !Directory.Exists( (string)node.Tag ) )
 				node = node.Parent;
 			return node;
-		}
-
-		/// <summary>
-		/// list the folder anew, then select the new file or folder in it
-		/// </summary>
-		void	ShowNewNode( TreeNode folderNode, string path )
-		{
-			folderNode.Collapse();
-			folderNode.Expand();
-			_form.SelectedNodePath = path;
 		}
 
 		static string	UniquePath( string folder, string name, string extension )
