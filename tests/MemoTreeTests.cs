@@ -49,14 +49,22 @@ namespace Kotoli.Tests
 		}
 
 		[Fact]
-		public void SelectingAMemoOpensIt()
+		public void SelectingAMemoOpensItAndAMissingOneIsReported()
 		{
 			using( App app = new App() )
 			{
 				app.Write( "sub/m.txt", "first\nsecond" );
+				string gone = app.Write( "sub/gone.txt", "" );
 				app.Select( "sub", "m" );
 				Assert.Equal( "first\nsecond", app.Editor.Document.Text );
 				Assert.False( app.Editor.Document.IsDirty );
+				Assert.Empty( app.Messages );
+
+				File.Delete( gone );
+				app.Select( "sub", "gone" );
+				app.Pump();
+				Assert.Single( app.Messages );
+				Assert.Equal( "first\nsecond", app.Editor.Document.Text );
 			}
 		}
 
