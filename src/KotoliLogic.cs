@@ -126,11 +126,11 @@ namespace Kotoli
 		/// </summary>
 		void	CreateMemo( string text )
 		{
-			TreeNode folderNode = SelectedFolderNode();
-			if( folderNode == null )
+			string folder = SelectedFolder();
+			if( folder == null )
 				return;
 
-			string path = UniquePath( (string)folderNode.Tag, DateTime.Now.ToString( "yyyyMMdd-HHmmss" ), ".txt" );
+			string path = UniquePath( folder, DateTime.Now.ToString( "yyyyMMdd-HHmmss" ), ".txt" );
 			try
 			{
 				File.WriteAllText( path, text, MemoEncoding );
@@ -145,11 +145,11 @@ namespace Kotoli
 
 		public void	CreateNewFolder()
 		{
-			TreeNode folderNode = SelectedFolderNode();
-			if( folderNode == null )
+			string folder = SelectedFolder();
+			if( folder == null )
 				return;
 
-			string path = UniquePath( (string)folderNode.Tag, "New Folder", "" );
+			string path = UniquePath( folder, "New Folder", "" );
 			try
 			{
 				Directory.CreateDirectory( path );
@@ -230,14 +230,12 @@ namespace Kotoli
 		}
 
 		/// <summary>
-		/// the selected folder's node, or the selected memo's folder's node
+		/// the selected folder, or the selected memo's folder
 		/// </summary>
-		TreeNode	SelectedFolderNode()
+		string	SelectedFolder()
 		{
-			TreeNode node = _form.BrowserView.SelectedNode;
-			if( node != null && !Directory.Exists( (string)node.Tag ) )
-				node = node.Parent;
-			return node;
+			string path = _form.SelectedNodePath;
+			return (path == null || Directory.Exists( path )) ? path : Path.GetDirectoryName( path );
 		}
 
 		static string	UniquePath( string folder, string name, string extension )
