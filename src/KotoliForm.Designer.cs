@@ -846,6 +846,11 @@ namespace Kotoli
 						{
 							System.IO.File.Copy( sourcePath, destPath );
 						}
+						else if( destPath.StartsWith( sourcePath + System.IO.Path.DirectorySeparatorChar ) )
+						{	//	a folder can not be copied into itself
+							MessageBox.Show( InvalidSelectionMessage );
+							return;
+						}
 						else	//	copy directory
 						{
 							if( !System.IO.Directory.Exists( destPath ) )

@@ -164,6 +164,13 @@ namespace Kotoli.Tests
 				Assert.Equal( "d", File.ReadAllText( Path.Combine( app.Root, "other", "sub", "deep", "d.txt" ) ) );
 				Assert.Equal( Path.Combine( app.Root, "other", "sub" ), app.Form.SelectedNodePath );
 
+				app.Select( "sub" );
+				app.Click( "bvCopy" );
+				app.Select( "sub", "deep" );	//	a folder is not copied into itself
+				app.Click( "bvPaste" );
+				Assert.False( Directory.Exists( Path.Combine( app.Root, "sub", "deep", "sub" ) ) );
+				Assert.Equal( new[] { KotoliForm.InvalidSelectionMessage }, app.Messages );
+
 				app.Select( "sub", "m" );
 				app.Click( "bvCut" );
 				app.Select();
