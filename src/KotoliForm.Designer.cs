@@ -1307,7 +1307,7 @@ namespace Kotoli
 				_isAskingToUser = true;
 
 				_timer = new System.Threading.Timer(
-					new System.Threading.TimerCallback( this.AskUserAndSaveMemo ), null, /*due*/100, /*cycle*/System.Threading.Timeout.Infinite );
+					delegate( object state ) { this.BeginInvoke( (System.Threading.TimerCallback)this.AskUserAndSaveMemo, state ); }, null, /*due*/100, /*cycle*/System.Threading.Timeout.Infinite );
 			}
 		}
 

@@ -25,6 +25,8 @@ namespace Kotoli.Tests
 		readonly Queue<Action<Form>> _answers = new Queue<Action<Form>>();
 		readonly Thread _watcher;
 		volatile bool _done;
+		/// <summary>Set when a message box was shown from a thread other than the window's.</summary>
+		public volatile bool BoxOffUiThread;
 
 		public App( bool writeIni = true )
 		{
@@ -154,6 +156,9 @@ namespace Kotoli.Tests
 						answer = (_answers.Count > 0) ? _answers.Dequeue() : ( x => x.DialogResult = DialogResult.Cancel );
 					lock( Messages )
 						Messages.Add( text != null ? (string)text.GetValue( f ) : f.Text );
+					FieldInfo creator = typeof(Control).GetField( "creator_thread", BindingFlags.NonPublic | BindingFlags.Instance );
+					if( creator.GetValue( f ) != creator.GetValue( Form ) )
+						BoxOffUiThread = true;
 					answer( f );
 					break;
 				}

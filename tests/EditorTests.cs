@@ -59,6 +59,7 @@ namespace Kotoli.Tests
 				app.Press( app.Editor, Keys.Escape );
 				app.Pump( 600 );
 				Assert.Equal( new[] { KotoliForm.SaveDialogMessage }, app.Messages );
+				Assert.False( app.BoxOffUiThread );
 				Assert.Equal( "changed", File.ReadAllText( Path.Combine( app.Root, "m.txt" ) ) );
 			}
 		}
