@@ -1600,9 +1600,10 @@ namespace Kotoli
 		/// <param name="param"></param>
 		private void	AskUserAndSaveMemo( object param )
 		{
-			// MemoRootPath refresh check
-			if( !Directory.Exists( MemoRootPath ) )
+			// MemoRootPath refresh check (closing asks all the same, so that no edit is lost unasked)
+			if( !Directory.Exists( MemoRootPath ) && !( param is CancelEventArgs ) )
 			{	// take no action
+				_isAskingToUser = false;
 				return;
 			}
 
