@@ -909,11 +909,11 @@ namespace Kotoli
 
 		private void bvCut_Click( object sender, EventArgs e )
 		{
-			browserView.SelectedNode.ForeColor = Color.Gray;
 			if(_selectedNode != null)
 			{
 				_selectedNode.ForeColor = new TreeNode().ForeColor;
 			}
+			browserView.SelectedNode.ForeColor = Color.Gray;
 			_selectedNode = browserView.SelectedNode;
 			this._isCopy = false;
 		}
@@ -999,7 +999,7 @@ namespace Kotoli
 			{	//	validate
 				if( e.Label.Length > 0 )
 				{	//	check invalid character
-					char[] invalidChars = Path.GetInvalidPathChars();
+					char[] invalidChars = Path.GetInvalidFileNameChars();
 					if( e.Label.IndexOfAny( invalidChars ) == -1 )
 					{	//	pass validation
 						e.Node.EndEdit( false );
@@ -1286,11 +1286,11 @@ namespace Kotoli
 			}
 			catch( UnauthorizedAccessException ex )
 			{
-				this.AlertError( ex.Message );
+				this.AlertError( "{0}", ex.Message );
 			}
 			catch( IOException ex )
 			{
-				this.AlertError( ex.Message );
+				this.AlertError( "{0}", ex.Message );
 			}
 		}
 		
@@ -1556,7 +1556,7 @@ namespace Kotoli
 					if( child.Tag != null )
 					{	// get node path
 						string nodePath = (string)child.Tag;
-						if( filePath.StartsWith( nodePath ) )
+						if( filePath == nodePath || filePath.StartsWith( nodePath + Path.DirectorySeparatorChar ) )
 						{	//	when find that
 							if( filePath.Length == nodePath.Length )
 							{	// select node
@@ -1658,7 +1658,7 @@ namespace Kotoli
 			string formatted_message = string.Format( message, p );
 			// show box
 			ShowMessageBox( formatted_message,
-				System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error,
+				System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning,
 				System.Windows.Forms.MessageBoxDefaultButton.Button1 );
 		}
 
