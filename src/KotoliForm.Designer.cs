@@ -502,43 +502,43 @@ namespace Kotoli
 
 			//	Azuki control key bindings
 			this.azukiControl.SetKeyBind(
-				(System.Windows.Forms.Keys)( System.Windows.Forms.Keys.D1 | System.Windows.Forms.Keys.Control ),
+				System.Windows.Forms.Keys.D1 | System.Windows.Forms.Keys.Control,
 				delegate( Sgry.Azuki.IUserInterface iu ) {
 					this._logic.InsertDate();
 				} );
 			this.azukiControl.SetKeyBind(
-				(System.Windows.Forms.Keys)( System.Windows.Forms.Keys.S | System.Windows.Forms.Keys.Control ),
+				System.Windows.Forms.Keys.S | System.Windows.Forms.Keys.Control,
 				delegate( Sgry.Azuki.IUserInterface iu ) {
 					this.SaveDocument();
 				} );
 			this.azukiControl.SetKeyBind(
-				(System.Windows.Forms.Keys)( System.Windows.Forms.Keys.F | System.Windows.Forms.Keys.Control ),
+				System.Windows.Forms.Keys.F | System.Windows.Forms.Keys.Control,
 				delegate( Sgry.Azuki.IUserInterface iu ) {
 					// show find box
 					this.ShowFindPanel();
 				} );
 			this.azukiControl.SetKeyBind(
-				(System.Windows.Forms.Keys)( System.Windows.Forms.Keys.M | System.Windows.Forms.Keys.Control ),
+				System.Windows.Forms.Keys.M | System.Windows.Forms.Keys.Control,
 				delegate( Sgry.Azuki.IUserInterface iu ) {
 					// show memo browser
 					this.browserView.Visible = true;
 					this.browserView.Focus();
 				} );			
 			this.azukiControl.SetKeyBind(
-				(System.Windows.Forms.Keys)( System.Windows.Forms.Keys.L | System.Windows.Forms.Keys.Control ),
+				System.Windows.Forms.Keys.L | System.Windows.Forms.Keys.Control,
 				delegate( Sgry.Azuki.IUserInterface iu ) {
 					// toggle line number
 					this.azukiControl.ShowsLineNumber = !this.azukiControl.ShowsLineNumber;
 					this.UpdateViewWidth();
 				} );
 			this.azukiControl.SetKeyBind(
-				(System.Windows.Forms.Keys)( System.Windows.Forms.Keys.T | System.Windows.Forms.Keys.Control ),
+				System.Windows.Forms.Keys.T | System.Windows.Forms.Keys.Control,
 				delegate( Sgry.Azuki.IUserInterface iu ) {
 					//	toggle view mode
 					this.ToggleViewMode();
 				} );			
 			this.azukiControl.SetKeyBind(
-				(System.Windows.Forms.Keys)( System.Windows.Forms.Keys.H | System.Windows.Forms.Keys.Control ),
+				System.Windows.Forms.Keys.H | System.Windows.Forms.Keys.Control,
 				delegate( Sgry.Azuki.IUserInterface iu ) {
 					//	toggle horizontal ruler
 					this.azukiControl.ShowsHRuler = !this.azukiControl.ShowsHRuler;
@@ -549,28 +549,28 @@ namespace Kotoli
 
 			//	find box
 			this.FindBox.SetKeyBind(
-				(System.Windows.Forms.Keys)(System.Windows.Forms.Keys.Return),
+				System.Windows.Forms.Keys.Return,
 				delegate(Sgry.Azuki.IUserInterface iu)
 				{
 					Next_Click(null, null);
 				} );
 
 			this.FindBox.SetKeyBind(
-				(System.Windows.Forms.Keys)(System.Windows.Forms.Keys.F3),
+				System.Windows.Forms.Keys.F3,
 				delegate(Sgry.Azuki.IUserInterface iu)
 				{
 					Next_Click(null, null);
 				} );
 
 			this.FindBox.SetKeyBind(
-				(System.Windows.Forms.Keys)(System.Windows.Forms.Keys.Return | System.Windows.Forms.Keys.Shift),
+				System.Windows.Forms.Keys.Return | System.Windows.Forms.Keys.Shift,
 				delegate(Sgry.Azuki.IUserInterface iu)
 				{
 					Prev_Click(null, null);
 				} );
 
 			this.FindBox.SetKeyBind(
-				(System.Windows.Forms.Keys)(System.Windows.Forms.Keys.Escape),
+				System.Windows.Forms.Keys.Escape,
 				delegate(Sgry.Azuki.IUserInterface iu)
 				{
 					azukiControl.Focus();
