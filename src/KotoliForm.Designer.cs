@@ -826,7 +826,7 @@ namespace Kotoli
 
 		private void bvPaste_Click( object sender, EventArgs e )
 		{
-			if( _selectedNode != null )
+			if( _clipboardNode != null )
 			{
 				TreeNode moveToNode = browserView.SelectedNode; 
 				//	if moveToNode is file not folder, get parent node 
@@ -834,15 +834,15 @@ namespace Kotoli
 					moveToNode = browserView.SelectedNode.Parent;
 				
 
-				string sourcePath = (string)_selectedNode.Tag;
-				string destPath = System.IO.Path.Combine( (string)moveToNode.Tag, System.IO.Path.GetFileName((string)_selectedNode.Tag) );
+				string sourcePath = (string)_clipboardNode.Tag;
+				string destPath = System.IO.Path.Combine( (string)moveToNode.Tag, System.IO.Path.GetFileName((string)_clipboardNode.Tag) );
 			
 				try
 				{
 					//	select to copy
 					if( this._isCopy == true )
 					{	//	copy file
-						if( System.IO.File.Exists( (string)_selectedNode.Tag ) )
+						if( System.IO.File.Exists( (string)_clipboardNode.Tag ) )
 						{
 							System.IO.File.Copy( sourcePath, destPath );
 						}
@@ -864,7 +864,7 @@ namespace Kotoli
 					}
 					else if( this._isCopy == false )
 					{	//	move file
-						if( System.IO.File.Exists( (string)_selectedNode.Tag ) )
+						if( System.IO.File.Exists( (string)_clipboardNode.Tag ) )
 						{
 							System.IO.File.Move( sourcePath, destPath );
 						}
@@ -873,11 +873,11 @@ namespace Kotoli
 							System.IO.Directory.Move( sourcePath, destPath );
 						}
 					}
-					this.SelectedNodePath = (string)_selectedNode.Parent.Tag;
+					this.SelectedNodePath = (string)_clipboardNode.Parent.Tag;
 					this.SelectedNodePath = destPath;
 
 					_isCopy = null;
-					_selectedNode = null;
+					_clipboardNode = null;
 				}
 				catch( Exception ex )
 				{
@@ -909,18 +909,18 @@ namespace Kotoli
 
 		private void bvCut_Click( object sender, EventArgs e )
 		{
-			if(_selectedNode != null)
+			if(_clipboardNode != null)
 			{
-				_selectedNode.ForeColor = new TreeNode().ForeColor;
+				_clipboardNode.ForeColor = new TreeNode().ForeColor;
 			}
 			browserView.SelectedNode.ForeColor = Color.Gray;
-			_selectedNode = browserView.SelectedNode;
+			_clipboardNode = browserView.SelectedNode;
 			this._isCopy = false;
 		}
 
 		private void bvCopy_Click( object sender, EventArgs e )
 		{
-			this._selectedNode = browserView.SelectedNode;
+			this._clipboardNode = browserView.SelectedNode;
 
 			this._isCopy = true;
 		}
@@ -1691,7 +1691,7 @@ namespace Kotoli
 		}
 
 		private KotoliLogic _logic;
-		private TreeNode _selectedNode = null;
+		private TreeNode _clipboardNode = null;
 
 		/* -------- findbox variables -------- */
 		Sgry.Azuki.SearchResult _lastFound;
