@@ -774,8 +774,7 @@ namespace Kotoli
 		{
 			int begin, end;
 			this.Azuki.Document.GetSelection( out begin, out end );
-			string ret = this.Azuki.Document.GetTextInRange( begin, end );
-			return ret;
+			return this.Azuki.Document.GetTextInRange( begin, end );
 		}
 
 		private void	miEditFind_Click( object sender, EventArgs e )
@@ -835,14 +834,14 @@ namespace Kotoli
 				
 
 				string sourcePath = (string)_clipboardNode.Tag;
-				string destPath = System.IO.Path.Combine( (string)moveToNode.Tag, System.IO.Path.GetFileName((string)_clipboardNode.Tag) );
+				string destPath = System.IO.Path.Combine( (string)moveToNode.Tag, System.IO.Path.GetFileName( sourcePath ) );
 			
 				try
 				{
 					//	select to copy
 					if( this._isCopy == true )
 					{	//	copy file
-						if( System.IO.File.Exists( (string)_clipboardNode.Tag ) )
+						if( System.IO.File.Exists( sourcePath ) )
 						{
 							System.IO.File.Copy( sourcePath, destPath );
 						}
@@ -864,7 +863,7 @@ namespace Kotoli
 					}
 					else if( this._isCopy == false )
 					{	//	move file
-						if( System.IO.File.Exists( (string)_clipboardNode.Tag ) )
+						if( System.IO.File.Exists( sourcePath ) )
 						{
 							System.IO.File.Move( sourcePath, destPath );
 						}
