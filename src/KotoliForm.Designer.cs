@@ -31,7 +31,7 @@ namespace Kotoli
 		System.Windows.Forms.MenuItem	miFileSave;
 
 		// splitter
-		System.Windows.Forms.MenuItem	miFileSplit;
+		System.Windows.Forms.MenuItem	miFileSep1;
 
 		/// <summary>
 		/// アプリケーション終了用のボタン
@@ -168,7 +168,7 @@ namespace Kotoli
 			this.miFileNew = new System.Windows.Forms.MenuItem();
 			this.miFileNewFolder = new System.Windows.Forms.MenuItem();
 			this.miFileSave = new System.Windows.Forms.MenuItem();
-			this.miFileSplit = new System.Windows.Forms.MenuItem();
+			this.miFileSep1 = new System.Windows.Forms.MenuItem();
 			this.miFileExit = new System.Windows.Forms.MenuItem();
 			this.miEdit = new System.Windows.Forms.MenuItem();
 			this.miEditUndo = new System.Windows.Forms.MenuItem();
@@ -223,11 +223,11 @@ namespace Kotoli
 			this.mainMenu.MenuItems.Add(this.miTool);
 			this.mainMenu.MenuItems.Add(this.miView);
 			this.mainMenu.MenuItems.Add(this.miHelp);
-			// mainMenu.miFile [ miFileNew, miFileNewFolder,  miFileSave, miFileSplit, miFileExit ]
+			// mainMenu.miFile [ miFileNew, miFileNewFolder,  miFileSave, miFileSep1, miFileExit ]
 			this.miFile.MenuItems.Add(this.miFileNew);
 			this.miFile.MenuItems.Add(this.miFileNewFolder);
 			this.miFile.MenuItems.Add(this.miFileSave);
-			this.miFile.MenuItems.Add(this.miFileSplit);
+			this.miFile.MenuItems.Add(this.miFileSep1);
 			this.miFile.MenuItems.Add(this.miFileExit);
 			// mainMenu.miFile.MenuItem
 			this.miFile.Text = "&File";
@@ -239,8 +239,8 @@ namespace Kotoli
 			// mainMenu.miFile.miFileSave
 			this.miFileSave.Text = "&Save";
 			this.miFileSave.Shortcut = System.Windows.Forms.Shortcut.CtrlS;
-			// mainMenu.miFile.miFileSplit
-			this.miFileSplit.Text = "-";
+			// mainMenu.miFile.miFileSep1
+			this.miFileSep1.Text = "-";
 
 			// mainMenu.miFile.miFileExit
 			this.miFileExit.Text = "E&xit";
@@ -485,7 +485,7 @@ namespace Kotoli
 			this.miEditInsertdate.Click += new System.EventHandler( this.miEditInsertdate_Click );
 			this.miViewAutoLayout.Click += new System.EventHandler( this.miViewAutoLayout_Click );
 			this.miWordWrap.Click += new System.EventHandler( this.miWordWrap_Click );
-			this.miToggleScreen.Click += new System.EventHandler( this.miToggleView_Click );
+			this.miToggleScreen.Click += new System.EventHandler( this.miToggleScreen_Click );
 			this.miToggleLayout.Click += new System.EventHandler( this.miToggleLayout_Click );
 			this.miToolOption.Click += new System.EventHandler( this.miToolOption_Click );
 			this.miHelpAbout.Click += new System.EventHandler( this.miHelpAbout_Click );
@@ -664,7 +664,7 @@ namespace Kotoli
 			
 		}
 
-		private void miToggleView_Click( object sender, EventArgs e )
+		private void miToggleScreen_Click( object sender, EventArgs e )
 		{
 			ToggleViewMode();
 		}
