@@ -808,10 +808,10 @@ namespace Kotoli
 			azukiControl.ScrollToCaret();
 		}
 
-		private void	FindPrev( int lastindex )
+		private void	FindPrev( int lastIndex )
 		{
 			Sgry.Azuki.SearchResult result = azukiControl.Document.FindPrev(
-				FindBox.Text, 0, lastindex, /*useRegex*/false );
+				FindBox.Text, 0, lastIndex, /*useRegex*/false );
 
 			if( result != null )
 			{
@@ -1219,34 +1219,34 @@ namespace Kotoli
 			
 				foreach( string child in Directory.GetFileSystemEntries( path ) )
 				{
-					//	check null
-					TreeNode val = null;
+					//	node for the entry
+					TreeNode node = null;
 
 					//	Directory and file sort
 					if( Directory.Exists( child ) )
 					{	//	when it is folder
-						val = new TreeNode();
-						val.Text		= Path.GetFileName( child );	//	get directory name
-						val.Tag			= child;						//	absolute path
-						val.ImageIndex = 1;
-						val.SelectedImageIndex = 1;
-						val.Nodes.Add( new TreeNode() );				//	add dummy node
+						node = new TreeNode();
+						node.Text		= Path.GetFileName( child );	//	get directory name
+						node.Tag		= child;						//	absolute path
+						node.ImageIndex = 1;
+						node.SelectedImageIndex = 1;
+						node.Nodes.Add( new TreeNode() );				//	add dummy node
 
 						//	Sorting admition
 						for( int i = 0 ; i < folderCount ; i++ )
 						{
-							//	stock node in list to val node
-							if( 0 < nodeList[i].Text.CompareTo( val.Text ) )
+							//	insert node before the first listed node that sorts after it
+							if( 0 < nodeList[i].Text.CompareTo( node.Text ) )
 							{
-								nodeList.Insert( i, val );
-								val = null;
+								nodeList.Insert( i, node );
+								node = null;
 								break;
 							}
 						}
-						//	if val is not be inserted to list
-						if( val != null )
+						//	if node is not inserted to list
+						if( node != null )
 						{
-							nodeList.Insert( folderCount, val );
+							nodeList.Insert( folderCount, node );
 						}
 
 						//	count folder 
@@ -1254,28 +1254,28 @@ namespace Kotoli
 					}
 					else if( Path.GetExtension( child ) == ".txt" )
 					{	//	when it is text file
-						//	set value to val node
-						val = new TreeNode();
-						val.Text		= Path.GetFileNameWithoutExtension( child );	//	get .txt file name
-						val.Tag			= child;										//	absolute path
-						val.ImageIndex  = 0;
-						val.SelectedImageIndex = 0;
+						//	set value to node
+						node = new TreeNode();
+						node.Text		= Path.GetFileNameWithoutExtension( child );	//	get .txt file name
+						node.Tag		= child;										//	absolute path
+						node.ImageIndex  = 0;
+						node.SelectedImageIndex = 0;
 
 						//	Sorting admition
 						for( int i = folderCount ; i < nodeList.Count ; i++ )
 						{
-							//	stock node in list to val node
-							if( 0 < nodeList[i].Text.CompareTo( val.Text ) )
+							//	insert node before the first listed node that sorts after it
+							if( 0 < nodeList[i].Text.CompareTo( node.Text ) )
 							{
-								nodeList.Insert( i, val );
-								val = null;
+								nodeList.Insert( i, node );
+								node = null;
 								break;
 							}
 						}
-						//	if val is not be inserted to list
-						if( val != null )
+						//	if node is not inserted to list
+						if( node != null )
 						{
-							nodeList.Add( val );
+							nodeList.Add( node );
 						}
 					}
 				}
@@ -1529,11 +1529,11 @@ namespace Kotoli
 			}
 
 			// select child
-			bool isFind =
+			bool isFound =
 				SelectNodeByPath_FindChild( filePath, /*rescan*/false );
 
 			// scan again and select child
-			if( !isFind )
+			if( !isFound )
 				SelectNodeByPath_FindChild( filePath, /*rescan*/true );
 		}
 
