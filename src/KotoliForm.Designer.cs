@@ -1555,7 +1555,7 @@ namespace Kotoli
 					if( child.Tag != null )
 					{	// get node path
 						string nodePath = (string)child.Tag;
-						if( filePath == nodePath || filePath.StartsWith( nodePath + Path.DirectorySeparatorChar ) )
+						if( KotoliLogic.IsSameOrInside( filePath, nodePath ) )
 						{	//	when find that
 							if( filePath.Length == nodePath.Length )
 							{	// select node

@@ -246,7 +246,7 @@ namespace Kotoli
 			return path;
 		}
 
-		static bool	IsSameOrInside( string path, string folder )
+		internal static bool	IsSameOrInside( string path, string folder )
 		{
 			return path == folder || path.StartsWith( folder + Path.DirectorySeparatorChar );
 		}
